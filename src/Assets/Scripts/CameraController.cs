@@ -1,0 +1,71 @@
+using UnityEngine;
+
+public class CameraController : Singleton<CameraController>
+{
+    public Animator cameraAnimator;
+    public GameObject cameraObject;
+    public int bordersSize = 50;
+    public float speedRotation = 3;
+
+    private float timeBorder = -1;
+
+    private void Awake()
+    {
+        Singleton<GameController>.Instance.onGameStateChanged += OnGameStateChanged;
+        cameraAnimator.SetBool("IsMenu", false);
+    }
+
+    private void Update()
+    {
+        if (Input.mousePosition.x < bordersSize ||
+            Input.mousePosition.y < bordersSize ||
+            Input.mousePosition.x > Screen.width - bordersSize ||
+            Input.mousePosition.y > Screen.height - bordersSize)
+        {
+            if (timeBorder <= 0)
+            {
+                timeBorder = Time.time;
+            }
+        }
+        else
+        {
+            timeBorder = -1;
+        }
+
+        Vector3 vector3 = new Vector3();
+        if (Input.mousePosition.x < bordersSize)
+        {
+            vector3.y = Mathf.Max(0, Input.mousePosition.x) - bordersSize;
+        }
+        if (Input.mousePosition.y < bordersSize && Singleton<GameController>.Instance.GameState == GameStates.Menu)
+        {
+            vector3.x = -(Mathf.Max(0, Input.mousePosition.y) - bordersSize);
+        }
+        if (Input.mousePosition.x > Screen.width - bordersSize)
+        {
+            vector3.y = -(Mathf.Max(0, Screen.width - Input.mousePosition.x) - bordersSize);
+        }
+        if (Input.mousePosition.y > Screen.height - bordersSize)
+        {
+            vector3.x = Mathf.Max(0, Screen.height - Input.mousePosition.y) - bordersSize;
+        }
+
+        vector3 /= (bordersSize / 10);
+        Quaternion quaternion = timeBorder >= 0 && Time.time - timeBorder > 0.2f
+            ? Quaternion.Euler(vector3) : Quaternion.identity;
+        
+        cameraObject.transform.localRotation = Quaternion.Lerp(
+            cameraObject.transform.localRotation, quaternion, Time.deltaTime * speedRotation);
+    }
+
+    public void FreeCamera()
+    {
+        cameraAnimator.enabled = false;
+    }
+
+    private void OnGameStateChanged(GameStates gameState)
+    {
+        cameraAnimator.enabled = true;
+        cameraAnimator.SetBool("IsMenu", gameState == GameStates.Menu);
+    }
+}

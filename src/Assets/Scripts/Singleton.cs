@@ -1,0 +1,52 @@
+using UnityEngine;
+
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour 
+{
+	protected static T instance;
+
+    /// <summary>
+    /// Returns true if instance exist
+    /// </summary>
+    public static bool IsInstance
+    {
+        get
+        {
+            return instance != null;
+        }
+    }
+
+	protected virtual void Awake()
+	{
+		if (instance != null && instance != this)
+		{
+			Destroy(gameObject);
+			return;
+		}
+
+		instance = this as T;
+
+		DontDestroyOnLoad(this);
+	}
+
+	/// <summary>
+	/// Returns instance, looking it up in the scene if required.
+	/// </summary>
+	public static T Instance
+	{
+		get
+		{
+            if (instance == null || instance.gameObject == null)
+			{
+                instance = (T)(Object)FindObjectOfType(typeof(T));
+
+                if (instance == null)
+                {
+                    Debug.LogWarning("An instance of " + typeof(T) + 
+                    " is needed in the scene, but there is none.");
+                }
+			}
+
+			return instance;
+		}
+	}
+}

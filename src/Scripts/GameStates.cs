@@ -1,0 +1,7 @@
+public enum GameStates
+	: int
+{
+	Game = 0,
+	Menu = 1,
+	Loading = 2
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class PlayOnStart : MonoBehaviour
+{
+    public string soundId;
+
+    void Start ()
+    {
+        SoundsController.Play(soundId, transform);
+    }
+}

@@ -1,0 +1,6 @@
+public enum SoundType
+	: int
+{
+	Single = 1,
+	Random = 2
+}
