@@ -60,9 +60,7 @@ public class SaveLoadController
         op.screenWidth = data.GetInt("ScreenWidth", 1024);
         op.screenHeight = data.GetInt("ScreenHeight", 768);
         int fullScreen = data.GetInt("IsFullScreen", 0);
-        Singleton<GameController>.Instance.MaxOpenedLevel = fullScreen;
         op.isFullScreen = IntToBool(fullScreen);
-        Singleton<GameController>.Instance.MaxOpenedLevel = 5;
         Singleton<OptionsController>.Instance.SetData(op);
     }
 

@@ -56,6 +56,11 @@ namespace UnityEngine
             return (T)FindObjectOfType(typeof(T));
         }
 
+        public static T[] FindObjectsOfType<T>() where T : Object
+        {
+            return Engine.behaviours.FindAll(b => b is T && b.gameObject.activeInHierarchy).ConvertAll(b => (T)(Object)b).ToArray();
+        }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)(Object)Engine.Instantiate((GameObject)(Object)original);
