@@ -9,6 +9,7 @@ public class OptionsController : Singleton<OptionsController>
     public void SetData(OptionsData data)
     {
         CurrentOptions = data;
+        UnityEngine.Screen.SetResolution(data.screenWidth, data.screenHeight, data.isFullScreen);
 
         if (onOptionsChanged != null)
             onOptionsChanged(data);

@@ -41,6 +41,7 @@ public class OptionsPanel : Form
         data.enviromentVolume = enviromentSldier.value;
 
         Singleton<OptionsController>.Instance.SetData(data);
+        SaveLoadController.Save();
 
         UpdateUI(Singleton<OptionsController>.Instance.CurrentOptions);
     }

@@ -33,7 +33,7 @@ public static class Play
         return Logged(() => Array.ForEach(lines.Split('\n'), Player.Apply));
     }
 
-    private static string Logged(Action play)
+    public static string Logged(Action play)
     {
         var log = new StringWriter();
         var console = Console.Out;
