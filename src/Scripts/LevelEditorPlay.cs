@@ -43,6 +43,7 @@ public class LevelEditorPlay : Singleton<LevelEditorPlay>
 
     public void SaveLevel()
     {
+        Singleton<LevelsManager>.Instance.SaveLavel(currentLevel, CreateLevel());
     }
 
     public void SaveLevelToBuffer()

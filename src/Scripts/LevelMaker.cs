@@ -238,6 +238,7 @@ public class LevelMaker : Singleton<LevelMaker>
     public void ShiftLevel(Vector2I vec)
     {
         TileInfo[,] levelMatrix = new TileInfo[35, 20];
+        var back = new Vector2I(-vec.x, -vec.y);
 
         for (int y = 0; y < 20; y++)
         {
@@ -261,10 +262,10 @@ public class LevelMaker : Singleton<LevelMaker>
                 editorTiles[x, y].SetType(levelMatrix[x, y].tileType);
                 editorTiles[x, y].SetRotation(levelMatrix[x, y].tileRotation);
 
-                editorTiles[x, y].Info.connected1 = levelMatrix[x, y].connected1;
-                editorTiles[x, y].Info.connected2 = levelMatrix[x, y].connected2;
-                editorTiles[x, y].Info.connected3 = levelMatrix[x, y].connected3;
-                editorTiles[x, y].Info.connected4 = levelMatrix[x, y].connected4;
+                editorTiles[x, y].Info.connected1 = levelMatrix[x, y].connected1 + back;
+                editorTiles[x, y].Info.connected2 = levelMatrix[x, y].connected2 + back;
+                editorTiles[x, y].Info.connected3 = levelMatrix[x, y].connected3 + back;
+                editorTiles[x, y].Info.connected4 = levelMatrix[x, y].connected4 + back;
             }
         }
     }
