@@ -32,16 +32,16 @@ public static class Scenes
         var cameraController = cameraRig.GetComponent<CameraController>();
         cameraController.cameraAnimator = cameraRig.GetComponent<Animator>();
         cameraController.cameraAnimator.SetClip("IsMenu", 1, "FreeCamera");
-        cameraController.cameraObject = Make<Transform>("Camera", cameraRig.transform).gameObject;
+        cameraController.cameraObject = Node("Camera", cameraRig.transform);
 
         var table = new GameObject("Table", typeof(Animator), typeof(TableAnimation));
         table.GetComponent<Animator>().SetClip("IsLoading", 1, "OnRebuildLevel");
         game.tableAnimation = table.GetComponent<TableAnimation>();
 
-        Button3D<NextLevelButton>("NextLevelButton", 36, 5, "Next level");
+        Place3DButton<NextLevelButton>("NextLevelButton", 36, 5, "Next level");
         foreach (var (speed, y) in new[] { (0.25f, 1), (0.75f, 2), (1.5f, 3) })
         {
-            Button3D<SimulationSpeedButton>("Speed" + speed, 36, y, "Simulation speed " + speed).speed = speed;
+            Place3DButton<SimulationSpeedButton>("Speed" + speed, 36, y, "Simulation speed " + speed).speed = speed;
         }
 
         var ui = new GameObject("UI").AddComponent<UIController>();
@@ -172,7 +172,7 @@ public static class Scenes
         return tile.gameObject;
     }
 
-    private static T Button3D<T>(string name, int x, int y, string hint) where T : Button3D
+    private static T Place3DButton<T>(string name, int x, int y, string hint) where T : Button3D
     {
         var button = new GameObject(name, typeof(MeshRenderer), typeof(T)).GetComponent<T>();
         button.transform.position = new Vector3(x, 0, y);
@@ -190,9 +190,14 @@ public static class Scenes
 
     private static T Make<T>(string name, Transform parent) where T : Component
     {
+        return Node(name, parent).AddComponent<T>();
+    }
+
+    private static GameObject Node(string name, Transform parent)
+    {
         var gameObject = new GameObject(name);
         gameObject.transform.SetParent(parent);
-        return typeof(T) == typeof(Transform) ? gameObject.GetComponent<T>() : gameObject.AddComponent<T>();
+        return gameObject;
     }
 
     private static GameObject[] Marks(string name, Transform parent)
@@ -200,7 +205,7 @@ public static class Scenes
         var marks = new GameObject[6];
         for (int i = 0; i < marks.Length; i++)
         {
-            marks[i] = Make<Transform>(name + (i + 1), parent).gameObject;
+            marks[i] = Node(name + (i + 1), parent);
         }
         return marks;
     }

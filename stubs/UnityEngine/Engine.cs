@@ -29,6 +29,7 @@ namespace UnityEngine
         private static bool loading = true;
         private static GameObject hovered;
 
+        // Destroys the whole scene and sets time, input and the screen back; each scene builder calls it first.
         public static void Reset()
         {
             foreach (var gameObject in objects)
