@@ -46,8 +46,8 @@ namespace UnityEngine
             hovered = null;
             pointing = false;
             Time.frameCount = 0;
-            Input.Reset();
             Screen.SetResolution(1024, 768, false);
+            Input.Reset();
             Application.quit = false;
             GUI.labels.Clear();
         }
