@@ -332,15 +332,6 @@ namespace UnityEngine
                 }
                 return copy;
             }
-            if (value is IList list)
-            {
-                var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var item in list)
-                {
-                    copy.Add(CopyValue(item, copies));
-                }
-                return copy;
-            }
             if (value != null && value.GetType().IsClass && value.GetType().IsDefined(typeof(SerializableAttribute), false))
             {
                 var copy = Activator.CreateInstance(value.GetType(), true);
