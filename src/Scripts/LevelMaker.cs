@@ -212,6 +212,8 @@ public class LevelMaker : Singleton<LevelMaker>
     public void FillTiles(Vector2I pos, TileTypes type)
     {
         var oldType = editorTiles[pos.x, pos.y].Info.tileType;
+        if (oldType == type)
+            return;
         editorTiles[pos.x, pos.y].SetType(type);
 
         if (pos.x > 0 && editorTiles[pos.x - 1, pos.y].Info.tileType == oldType)

@@ -145,6 +145,7 @@ public static class Scenes
         tile.andObject = Part("And", root);
         tile.xorObject = Part("Xor", root);
         tile.brokenObject = Part("Broken", root);
+        tile.brokenObject.SetActive(false);
         tile.solderObject = Part("Solder", root);
         tile.solderUp = Part("SolderUp", tile.solderObject.transform);
         tile.solderDown = Part("SolderDown", tile.solderObject.transform);

@@ -129,7 +129,14 @@ namespace UnityEngine
                 }
                 messages[key] = method;
             }
-            method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+            try
+            {
+                method?.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
+            }
         }
 
         private static bool Runs(MonoBehaviour behaviour)
@@ -242,8 +249,17 @@ namespace UnityEngine
 
         private static void Step(Routine routine)
         {
-            if (!routine.body.MoveNext())
+            try
             {
+                if (!routine.body.MoveNext())
+                {
+                    routines.Remove(routine);
+                    return;
+                }
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
                 routines.Remove(routine);
                 return;
             }

@@ -27,7 +27,17 @@ namespace UnityEngine
             {
                 return;
             }
-            if (!Perform(words))
+            bool performed;
+            try
+            {
+                performed = Perform(words);
+            }
+            catch (Exception exception)
+            {
+                Debug.LogException(exception);
+                performed = true;
+            }
+            if (!performed)
             {
                 Console.WriteLine("Skipped: " + line.Trim());
                 return;

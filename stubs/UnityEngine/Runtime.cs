@@ -161,6 +161,12 @@ namespace UnityEngine
         {
             Console.WriteLine("Warning: " + message);
         }
+
+        // What the engine prints of an exception from a script: one line, and the frame goes on.
+        internal static void LogException(Exception exception)
+        {
+            Console.WriteLine(exception.GetType().Name + ": " + exception.Message);
+        }
     }
 
     public static class Random

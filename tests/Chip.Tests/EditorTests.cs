@@ -42,6 +42,10 @@ public class EditorTests
         Assert.Equal(TileTypes.Solid, At(34, 19).tileType);
         Assert.Equal(TileTypes.CellEmpty, At(20, 5).tileType);
         Assert.Equal(TileTypes.Battery, At(5, 10).tileType);
+
+        var board = Singleton<LevelMaker>.Instance.GetTiles().ConvertAll(t => t.tileType);
+        Play.Lines("down LeftShift\ndown Mouse0\nup Mouse0\nup LeftShift");
+        Assert.Equal(board, Singleton<LevelMaker>.Instance.GetTiles().ConvertAll(t => t.tileType));
     }
 
     [Fact]
