@@ -249,17 +249,18 @@ namespace UnityEngine
 
         private static void Step(Routine routine)
         {
+            bool next;
             try
             {
-                if (!routine.body.MoveNext())
-                {
-                    routines.Remove(routine);
-                    return;
-                }
+                next = routine.body.MoveNext();
             }
             catch (Exception exception)
             {
                 Debug.LogException(exception);
+                next = false;
+            }
+            if (!next)
+            {
                 routines.Remove(routine);
                 return;
             }
