@@ -13,6 +13,8 @@ public class SaveLoadController
         data.SetInt("ScreenWidth", Singleton<OptionsController>.Instance.CurrentOptions.screenWidth);
         data.SetInt("ScreenHeight", Singleton<OptionsController>.Instance.CurrentOptions.screenHeight);
         data.SetInt("IsFullScreen", BoolToInt(Singleton<OptionsController>.Instance.CurrentOptions.isFullScreen));
+        data.SetFloat("SoundVolume", Singleton<OptionsController>.Instance.CurrentOptions.soundVolume);
+        data.SetFloat("EnviromentVolume", Singleton<OptionsController>.Instance.CurrentOptions.enviromentVolume);
 
         try
         {
@@ -61,6 +63,8 @@ public class SaveLoadController
         op.screenHeight = data.GetInt("ScreenHeight", 768);
         int fullScreen = data.GetInt("IsFullScreen", 0);
         op.isFullScreen = IntToBool(fullScreen);
+        op.soundVolume = data.GetFloat("SoundVolume", op.soundVolume);
+        op.enviromentVolume = data.GetFloat("EnviromentVolume", op.enviromentVolume);
         Singleton<OptionsController>.Instance.SetData(op);
     }
 

@@ -54,6 +54,8 @@ public class MenuTests
         Assert.True(Screen.fullScreen);
         Assert.Equal(3, UI.optionsPanel.resolutionDropdown.value);
         Assert.True(UI.optionsPanel.fullscreenTogle.isOn);
+        Assert.Equal(0.5f, UI.optionsPanel.soundSlider.value);
+        Assert.Equal(0.3f, Ambient().volume, 3);
 
         Play.Lines("set Sound 0.1\nclick Reset");
         Assert.Equal(1, UI.optionsPanel.resolutionDropdown.value);
