@@ -86,13 +86,13 @@ public class LevelButtonsPanel : Form
             {
                 var level = Singleton<LevelsManager>.Instance.GetLevel(x + y * 4 + 15 * offset);
 
-                var pixels = new Color32[7 * 4 * 5 * 5];
+                var pixels = new Color32[GameController.GridXSize * GameController.GridYSize];
                 foreach (var tile in level.tiles)
                 {
-                    pixels[tile.position.x + tile.position.y * 35] = tile.tileType == TileTypes.Empty ? emptyColor : chipColor;
+                    pixels[tile.position.x + tile.position.y * GameController.GridXSize] = tile.tileType == TileTypes.Empty ? emptyColor : chipColor;
                 }
 
-                levelsTextures.SetPixels32(0 + 35 * x, 0 + 20 * y, 35, 20, pixels);
+                levelsTextures.SetPixels32(GameController.GridXSize * x, GameController.GridYSize * y, GameController.GridXSize, GameController.GridYSize, pixels);
                 levelsTextures.Apply();
             }
         }

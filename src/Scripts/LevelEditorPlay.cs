@@ -74,7 +74,7 @@ public class LevelEditorPlay : Singleton<LevelEditorPlay>
         var min = new Vector2I(tiles.Min(i => i.position.x), tiles.Min(i => i.position.y));
         var max = new Vector2I(tiles.Max(i => i.position.x), tiles.Max(i => i.position.y));
 
-        var shift = new Vector2I(-((35 - max.x - min.x) / 2), -((20 - max.y - min.y) / 2));
+        var shift = new Vector2I(-((GameController.GridXSize - max.x - min.x) / 2), -((GameController.GridYSize - max.y - min.y) / 2));
 
         Singleton<LevelMaker>.Instance.ShiftLevel(shift);
     }

@@ -6,7 +6,7 @@ public class LevelMaker : Singleton<LevelMaker>
     public GameObject tileObject;
 
     [SerializeField]
-    private Tile[,] editorTiles = new Tile[35, 20];
+    private Tile[,] editorTiles = new Tile[GameController.GridXSize, GameController.GridYSize];
 
     private List<Vector2I> rotations = new List<Vector2I>();
 
@@ -40,13 +40,13 @@ public class LevelMaker : Singleton<LevelMaker>
 
     public void CreateGrid()
     {
-        editorTiles = new Tile[35, 20];
+        editorTiles = new Tile[GameController.GridXSize, GameController.GridYSize];
 
         transform.RemoveAllChild();
 
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
                 Tile editorTile = null;
 
@@ -67,7 +67,7 @@ public class LevelMaker : Singleton<LevelMaker>
         if (x < 0 || y < 0)
             return false;
 
-        if (x >= 35 || y >= 20)
+        if (x >= GameController.GridXSize || y >= GameController.GridYSize)
             return false;
 
         return true;
@@ -79,9 +79,9 @@ public class LevelMaker : Singleton<LevelMaker>
         Lamps = new List<Tile>();
         Logics = new List<Tile>();
 
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
                 editorTiles[x, y].SetType(TileTypes.Empty);
             }
@@ -120,9 +120,9 @@ public class LevelMaker : Singleton<LevelMaker>
     {
         var list = new List<TileInfo>();
 
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
                 list.Add(editorTiles[x, y].Info.GetCopy());
             }
@@ -165,9 +165,9 @@ public class LevelMaker : Singleton<LevelMaker>
 
     public void ResetAll(bool hard)
     {
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
                 editorTiles[x, y].Reset(hard);
             }
@@ -189,9 +189,9 @@ public class LevelMaker : Singleton<LevelMaker>
 
     public void UpdateOldPowerState()
     {
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
                 editorTiles[x, y].RefreshOldState();
             }
@@ -221,7 +221,7 @@ public class LevelMaker : Singleton<LevelMaker>
             FillTiles(pos + new Vector2I(-1, 0), type);
         }
 
-        if (pos.x < 34 && editorTiles[pos.x + 1, pos.y].Info.tileType == oldType)
+        if (pos.x < GameController.GridXSize - 1 && editorTiles[pos.x + 1, pos.y].Info.tileType == oldType)
         {
             FillTiles(pos + new Vector2I(1, 0), type);
         }
@@ -231,7 +231,7 @@ public class LevelMaker : Singleton<LevelMaker>
             FillTiles(pos + new Vector2I(0, -1), type);
         }
 
-        if (pos.y < 19 && editorTiles[pos.x, pos.y + 1].Info.tileType == oldType)
+        if (pos.y < GameController.GridYSize - 1 && editorTiles[pos.x, pos.y + 1].Info.tileType == oldType)
         {
             FillTiles(pos + new Vector2I(0, 1), type);
         }
@@ -239,14 +239,14 @@ public class LevelMaker : Singleton<LevelMaker>
 
     public void ShiftLevel(Vector2I vec)
     {
-        TileInfo[,] levelMatrix = new TileInfo[35, 20];
+        TileInfo[,] levelMatrix = new TileInfo[GameController.GridXSize, GameController.GridYSize];
         var back = new Vector2I(-vec.x, -vec.y);
 
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
-                if (x + vec.x < 35 && y + vec.y < 20 && x + vec.x >= 0 && y + vec.y >= 0)
+                if (x + vec.x < GameController.GridXSize && y + vec.y < GameController.GridYSize && x + vec.x >= 0 && y + vec.y >= 0)
                 {
                     levelMatrix[x, y] = editorTiles[x + vec.x, y + vec.y].Info.GetCopy();
                 }
@@ -257,9 +257,9 @@ public class LevelMaker : Singleton<LevelMaker>
             }
         }
 
-        for (int y = 0; y < 20; y++)
+        for (int y = 0; y < GameController.GridYSize; y++)
         {
-            for (int x = 0; x < 35; x++)
+            for (int x = 0; x < GameController.GridXSize; x++)
             {
                 editorTiles[x, y].SetType(levelMatrix[x, y].tileType);
                 editorTiles[x, y].SetRotation(levelMatrix[x, y].tileRotation);
