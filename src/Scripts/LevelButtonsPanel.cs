@@ -37,7 +37,7 @@ public class LevelButtonsPanel : Form
             levelButtons[i].buttonText.text = "Level " + (levelNum + 1);
             levelButtons[i].id = levelNum;
 
-            if (levelNum <= 5 && levelNum <= Singleton<GameController>.Instance.MaxOpenedLevel)
+            if (levelNum <= GameController.MaxLevel && levelNum <= Singleton<GameController>.Instance.MaxOpenedLevel)
             {
                 levelButtons[i].interactable = true;
                 levelButtons[i].iconImage.gameObject.SetActive(true);

@@ -19,7 +19,7 @@ public class NextLevelButton : Button3D
 
     private void OnLevelComplete()
     {
-        if (Singleton<GameController>.Instance.LevelNum < 5)
+        if (Singleton<GameController>.Instance.LevelNum < GameController.MaxLevel)
         {
             meRenderer.sharedMaterial = enableMaterial;
             IsActive = true;
