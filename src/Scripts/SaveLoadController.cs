@@ -59,10 +59,9 @@ public class SaveLoadController
         Singleton<GameController>.Instance.MaxOpenedLevel = data.GetInt("MaxLevel", 0);
         OptionsData op = new OptionsData();
 
-        op.screenWidth = data.GetInt("ScreenWidth", 1024);
-        op.screenHeight = data.GetInt("ScreenHeight", 768);
-        int fullScreen = data.GetInt("IsFullScreen", 0);
-        op.isFullScreen = IntToBool(fullScreen);
+        op.screenWidth = data.GetInt("ScreenWidth", op.screenWidth);
+        op.screenHeight = data.GetInt("ScreenHeight", op.screenHeight);
+        op.isFullScreen = IntToBool(data.GetInt("IsFullScreen", 0));
         op.soundVolume = data.GetFloat("SoundVolume", op.soundVolume);
         op.enviromentVolume = data.GetFloat("EnviromentVolume", op.enviromentVolume);
         Singleton<OptionsController>.Instance.SetData(op);
