@@ -1,5 +1,4 @@
 public enum GameStates
-	: int
 {
 	Game = 0,
 	Menu = 1,

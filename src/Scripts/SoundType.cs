@@ -1,5 +1,4 @@
 public enum SoundType
-	: int
 {
 	Single = 1,
 	Random = 2

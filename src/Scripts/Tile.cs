@@ -29,7 +29,6 @@ public enum TileTypes
 }
 
 public enum TileRotation
-	: int
 {
 	Up = 0,
 	Right = 1,
