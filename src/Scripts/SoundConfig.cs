@@ -9,12 +9,12 @@ public class SoundConfig
     public List<AudioClip> clips;
     [Range(0f, 1f)]
     public float volume = 1f;
-    public float delay = default(float);
-    public float pitch = default(float);
-    public bool isLoop = default(bool);
-    public bool isOnceTime = default(bool);
-    public bool is3d = default(bool);
-    public bool isEnviroment = default(bool);
+    public float delay;
+    public float pitch;
+    public bool isLoop;
+    public bool isOnceTime;
+    public bool is3d;
+    public bool isEnviroment;
     public SoundType type = SoundType.Single;
     public float distance = 25f;
     public string category = string.Empty;
