@@ -21,11 +21,9 @@ public class LevelMaker : Singleton<LevelMaker>
     protected override void Awake()
     {
         base.Awake();
-        var ed = new List<Tile>(GetComponentsInChildren<Tile>());
-
-        foreach (var x in ed)
+        foreach (var tile in GetComponentsInChildren<Tile>())
         {
-            editorTiles[x.Info.position.x, x.Info.position.y] = x;
+            editorTiles[tile.Info.position.x, tile.Info.position.y] = tile;
         }
 
         rotations.Add(new Vector2I(0, -1));
@@ -48,9 +46,7 @@ public class LevelMaker : Singleton<LevelMaker>
         {
             for (int x = 0; x < GameController.GridXSize; x++)
             {
-                Tile editorTile = null;
-
-                editorTile = Instantiate<GameObject>(tileObject).GetComponent<Tile>();
+                Tile editorTile = Instantiate<GameObject>(tileObject).GetComponent<Tile>();
                 editorTile.gameObject.transform.SetParent(gameObject.transform);
                 editorTile.gameObject.transform.localPosition = new Vector3(x, 0, y);
                 editorTile.gameObject.transform.localScale = Vector3.one;

@@ -55,8 +55,6 @@ public class OptionsPanel : Form
 
     private void UpdateUI(OptionsData data)
     {
-        var optionsData = data;
-
         resolutionDropdown.ClearOptions();
         List<string> options = new List<string>();
 
@@ -67,7 +65,7 @@ public class OptionsPanel : Form
             var str = Screen.resolutions[i];
             options.Add(str.width + "x" + str.height);
 
-            if (optionsData.screenWidth == str.width && optionsData.screenHeight == str.height)
+            if (data.screenWidth == str.width && data.screenHeight == str.height)
             {
                 index = i;
             }
@@ -77,8 +75,8 @@ public class OptionsPanel : Form
 
         resolutionDropdown.value = index;
 
-        fullscreenTogle.isOn = optionsData.isFullScreen;
-        soundSlider.value = optionsData.soundVolume;
-        enviromentSldier.value = optionsData.enviromentVolume;
+        fullscreenTogle.isOn = data.isFullScreen;
+        soundSlider.value = data.soundVolume;
+        enviromentSldier.value = data.enviromentVolume;
     }
 }

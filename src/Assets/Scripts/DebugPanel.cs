@@ -17,16 +17,15 @@ public class DebugPanel : MonoBehaviour
 
     private void Update()
     {
-        var i = true;
         for (int c = 0; c < linesNubmer; c++)
         {
             correctTests[c].gameObject.SetActive(level != null && Singleton<GameController>.Instance.ActualRules != null && 
                 c < Singleton<GameController>.Instance.ActualRules.Count &&
-                Singleton<GameController>.Instance.ActualRules[c].Check(level.rules[c]) == i);
+                Singleton<GameController>.Instance.ActualRules[c].Check(level.rules[c]));
 
             wrongTests[c].gameObject.SetActive(level != null && Singleton<GameController>.Instance.ActualRules != null &&
                 c < Singleton<GameController>.Instance.ActualRules.Count &&
-                Singleton<GameController>.Instance.ActualRules[c].Check(level.rules[c]) != i);
+                !Singleton<GameController>.Instance.ActualRules[c].Check(level.rules[c]));
         }
     }
 

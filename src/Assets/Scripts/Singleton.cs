@@ -37,7 +37,7 @@ public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 		{
             if (instance == null || instance.gameObject == null)
 			{
-                instance = (T)(Object)FindObjectOfType(typeof(T));
+                instance = (T)FindObjectOfType(typeof(T));
 
                 if (instance == null)
                 {
