@@ -62,10 +62,10 @@ public class OptionsPanel : Form
 
         for (int i = 0; i < Screen.resolutions.Length; i++)
         {
-            var str = Screen.resolutions[i];
-            options.Add(str.width + "x" + str.height);
+            var resolution = Screen.resolutions[i];
+            options.Add(resolution.width + "x" + resolution.height);
 
-            if (data.screenWidth == str.width && data.screenHeight == str.height)
+            if (data.screenWidth == resolution.width && data.screenHeight == resolution.height)
             {
                 index = i;
             }

@@ -32,30 +32,30 @@ public class CameraController : Singleton<CameraController>
             timeBorder = -1;
         }
 
-        Vector3 vector3 = new Vector3();
+        Vector3 angles = new Vector3();
         if (Input.mousePosition.x < bordersSize)
         {
-            vector3.y = Mathf.Max(0, Input.mousePosition.x) - bordersSize;
+            angles.y = Mathf.Max(0, Input.mousePosition.x) - bordersSize;
         }
         if (Input.mousePosition.y < bordersSize && Singleton<GameController>.Instance.GameState == GameStates.Menu)
         {
-            vector3.x = -(Mathf.Max(0, Input.mousePosition.y) - bordersSize);
+            angles.x = -(Mathf.Max(0, Input.mousePosition.y) - bordersSize);
         }
         if (Input.mousePosition.x > Screen.width - bordersSize)
         {
-            vector3.y = -(Mathf.Max(0, Screen.width - Input.mousePosition.x) - bordersSize);
+            angles.y = -(Mathf.Max(0, Screen.width - Input.mousePosition.x) - bordersSize);
         }
         if (Input.mousePosition.y > Screen.height - bordersSize)
         {
-            vector3.x = Mathf.Max(0, Screen.height - Input.mousePosition.y) - bordersSize;
+            angles.x = Mathf.Max(0, Screen.height - Input.mousePosition.y) - bordersSize;
         }
 
-        vector3 /= (bordersSize / 10);
-        Quaternion quaternion = timeBorder >= 0 && Time.time - timeBorder > 0.2f
-            ? Quaternion.Euler(vector3) : Quaternion.identity;
+        angles /= (bordersSize / 10);
+        Quaternion targetRotation = timeBorder >= 0 && Time.time - timeBorder > 0.2f
+            ? Quaternion.Euler(angles) : Quaternion.identity;
         
         cameraObject.transform.localRotation = Quaternion.Lerp(
-            cameraObject.transform.localRotation, quaternion, Time.deltaTime * speedRotation);
+            cameraObject.transform.localRotation, targetRotation, Time.deltaTime * speedRotation);
     }
 
     public void FreeCamera()

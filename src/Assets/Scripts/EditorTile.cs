@@ -65,14 +65,14 @@ public class EditorTile : Tile
 
     private void AddAddictionalTiles()
     {
-        var tiles = this.Info.tileType;
+        var type = this.Info.tileType;
 
-        if (tiles == TileTypes.Switch)
+        if (type == TileTypes.Switch)
         {
             Singleton<LevelMaker>.Instance.SetTypeAround(this.Info.position, TileTypes.ChildSolid);
         }
 
-        if (tiles == TileTypes.LampBlue || tiles == TileTypes.LampGreen || tiles == TileTypes.LampRed)
+        if (type == TileTypes.LampBlue || type == TileTypes.LampGreen || type == TileTypes.LampRed)
         {
             Singleton<LevelMaker>.Instance.SetTypeAround(this.Info.position, TileTypes.ChildSolid);
             Info.connected1 = GetShift(0, -1);
@@ -81,7 +81,7 @@ public class EditorTile : Tile
             tileBelow.SetType(TileTypes.ChildReceive);
         }
 
-        if (tiles == TileTypes.Battery)
+        if (type == TileTypes.Battery)
         {
             Singleton<LevelMaker>.Instance.SetTypeAround(this.Info.position, TileTypes.ChildSolid);
             Info.connected1 = GetShift(-1, 0);
@@ -90,7 +90,7 @@ public class EditorTile : Tile
             t.SetType(TileTypes.ChildReceive);
         }
 
-        if (tiles == TileTypes.Storage1)
+        if (type == TileTypes.Storage1)
         {
             Singleton<LevelMaker>.Instance.SetTypeAround(this.Info.position, TileTypes.ChildSolid);
             Info.connected1 = GetShift(-1, 0);
@@ -105,7 +105,7 @@ public class EditorTile : Tile
             t.Info.connected1 = Info.position;
         }
 
-        if (tiles == TileTypes.Or || tiles == TileTypes.And || tiles == TileTypes.Xor)
+        if (type == TileTypes.Or || type == TileTypes.And || type == TileTypes.Xor)
         {
             Singleton<LevelMaker>.Instance.SetTypeAround(this.Info.position, TileTypes.ChildSolid);
             Info.connected1 = GetShift(-1, -1);
@@ -118,7 +118,7 @@ public class EditorTile : Tile
 
         }
 
-        if (tiles == TileTypes.Condenser1)
+        if (type == TileTypes.Condenser1)
         {
             Singleton<LevelMaker>.Instance.SetTypeAround(this.Info.position, TileTypes.ChildSolid);
             Info.connected1 = GetShift(-1, 0); 
